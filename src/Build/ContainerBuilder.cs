@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Core.Container.Attributes;
 using Core.Container.Build.Generic;
 using Core.Container.Creation;
@@ -165,6 +166,13 @@ namespace Core.Container.Build
 
         public IContainer Build()
         {
+            // Factories check what they create here, so a bad registration fails at Build.
+            var buildables = _containerPrototype.Registrations.Values.SelectMany(sources => sources).OfType<IBuildable>();
+            foreach (var buildable in buildables)
+            {
+                buildable.Build();
+            }
+
             // Built-in generics are added before user dynamic sources are appended.
             RegisterBuiltInGenerics(_containerPrototype);
 

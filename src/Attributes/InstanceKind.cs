@@ -1,0 +1,9 @@
+namespace Core.Container.Attributes
+{
+    public enum InstanceKind
+    {
+        Single,
+        PerLifetimeScope,
+        PerDependency
+    }
+}

@@ -1,0 +1,8 @@
+namespace Core.Container.Attributes
+{
+    public enum LifetimeScopeKind
+    {
+        Root,
+        Child
+    }
+}

@@ -1,0 +1,8 @@
+namespace Core.Container.Attributes
+{
+    public enum Owned
+    {
+        ByLifetimeScope,
+        Externally
+    }
+}

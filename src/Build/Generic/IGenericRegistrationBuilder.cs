@@ -1,0 +1,9 @@
+using System;
+
+namespace Core.Container.Build.Generic
+{
+    public interface IGenericRegistrationBuilder
+    {
+        IGenericRegistrationBuilder As(Type openGenericServiceType);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Core.Container.Build
+{
+    public interface IBuildable
+    {
+        void Build();
+    }
+}

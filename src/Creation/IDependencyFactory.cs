@@ -1,0 +1,7 @@
+namespace Core.Container.Creation
+{
+    public interface IDependencyFactory
+    {
+        object Create(IComponentContext resolutionContext);
+    }
+}

@@ -1,0 +1,9 @@
+using Core.Container.Build;
+
+namespace Core.Container.Modules
+{
+    public interface IAssemblyModule
+    {
+        void RegisterServices(IContainerBuilder containerBuilder);
+    }
+}

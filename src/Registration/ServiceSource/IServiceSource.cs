@@ -1,0 +1,7 @@
+namespace Core.Container.Registration.ServiceSource
+{
+    public interface IServiceSource
+    {
+        object Resolve(ResolutionContext.IResolutionContext resolutionContext);
+    }
+}
