@@ -7,9 +7,9 @@ namespace Core.Container.Registration.ResolutionContext.Parameters
     /// </summary>
     public class ArrayParametersProvider : IParametersProvider
     {
-        private readonly Parameters.BoxedParameterHolder[] _boxedParameterHolders;
+        private readonly BoxedParameterHolder[] _boxedParameterHolders;
 
-        public ArrayParametersProvider(params Parameters.BoxedParameterHolder[] boxedParameterHolders)
+        public ArrayParametersProvider(params BoxedParameterHolder[] boxedParameterHolders)
         {
             _boxedParameterHolders = boxedParameterHolders;
         }
